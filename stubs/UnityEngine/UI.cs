@@ -51,7 +51,6 @@ namespace UnityEngine.UI
     public class Toggle : MonoBehaviour
     {
         [SerializeField] private bool m_IsOn = true;
-        public bool interactable = true;
         public Action<bool> onValueChanged;
 
         // A change calls onValueChanged.

@@ -155,8 +155,7 @@ public class LevelUI : MonoBehaviour
     public void ViewWinPanel(int gold)
     {
         winPanel.SetActive(true);
-        // Writes into the same text as the ID 6 counter.
-        txtMany.text = $"Заработано монет : {gold}";
+        txtGold.text = $"Заработано монет : {gold}";
     }
     // показ причины проигрыша
     public void ViewLossPanel(int tm, int gold, int pr)

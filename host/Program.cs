@@ -141,7 +141,7 @@ public class Screen
         }
         foreach (Image i in UnityEngine.Object.FindObjectsOfType<Image>())
         {
-            now["image " + i.name] = string.Format(CultureInfo.InvariantCulture, "fill {0:F2} {1}", i.fillAmount, i.color);
+            now["image " + i.name] = "fill " + i.fillAmount.ToString("F2", CultureInfo.InvariantCulture) + (i.color.Equals(Color.white) ? "" : $" {i.color}");
         }
         foreach (Toggle t in UnityEngine.Object.FindObjectsOfType<Toggle>())
         {

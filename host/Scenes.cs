@@ -126,7 +126,7 @@ public static class Scenes
         }
 
         GameObject scoop = Obj("Scoop", null, 0, 1, 0);
-        Add<Rigidbody>(scoop, "drag", 25f);
+        Add<Rigidbody>(scoop, "drag", 15f);
         Add<RectMovement>(scoop, "speed", 20f, "clickDelay", 0.5f, "levelManager", lm, "_playerCamera", camera,
             "moveAction", InputActionReference.Create(Point), "clickAction", InputActionReference.Create(Click),
             "_fuelLayerMask", (LayerMask)(1 << FuelLayer));

@@ -14,7 +14,7 @@ public static class Game
     {
         Application.persistentDataPath = folder ??= Directory.CreateTempSubdirectory().FullName;
         PlayerLoop.Reset();
-        Random.InitState(7);
+        Random.InitState(0);
         Commands.Start();
         return folder;
     }

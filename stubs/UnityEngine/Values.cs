@@ -130,7 +130,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random random = new System.Random();
+        // Seeded the same on every run, so that a run can be played again.
+        private static System.Random random = new System.Random(0);
 
         public static void InitState(int seed) => random = new System.Random(seed);
 

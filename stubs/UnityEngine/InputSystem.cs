@@ -27,9 +27,17 @@ namespace UnityEngine.InputSystem
         public void Perform(object value)
         {
             this.value = value;
-            if (enabled)
+            try
             {
-                performed?.Invoke(new CallbackContext());
+                if (enabled)
+                {
+                    performed?.Invoke(new CallbackContext());
+                }
+            }
+            catch (Exception e)
+            {
+                // As in the engine, a callback that throws is logged.
+                Debug.LogException(e);
             }
         }
     }

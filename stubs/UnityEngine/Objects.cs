@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => name;
-
         // Carried out at the end of the frame.
         public static void Destroy(Object obj) => PlayerLoop.destroyQueue.Add((GameObject)obj);
 
@@ -125,8 +123,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-
-        public bool activeSelf => active;
 
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 

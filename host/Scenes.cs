@@ -12,8 +12,8 @@ using UnityEngine.UI;
 public static class Scenes
 {
     // Input actions are assets: they outlive the scenes. The start is their device.
-    public static readonly InputAction Point = new InputAction("Point");
-    public static readonly InputAction Click = new InputAction("Click");
+    public static readonly InputAction Point = new InputAction();
+    public static readonly InputAction Click = new InputAction();
     public const int FuelLayer = 6;
 
     public static void Register()

@@ -13,10 +13,6 @@ namespace UnityEngine.InputSystem
         {
         }
 
-        public InputAction(string name = null)
-        {
-        }
-
         public event Action<CallbackContext> performed;
 
         public void Enable() => enabled = true;

@@ -164,8 +164,7 @@ public class BoxControl : MonoBehaviour, IMoving
         }
         fuels.Add(fd);
         fd.gameObject.transform.parent = transform;
-        // countPiece counts slots handed out by GetEndPoint, not pieces that have arrived.
-        if (countPiece == size)  //  ящик полный -- передаем кусочки в закрома.
+        if (fuels.Count == size)  //  ящик полный -- передаем кусочки в закрома.
         {
             isFull = true;
 
@@ -182,11 +181,11 @@ public class BoxControl : MonoBehaviour, IMoving
     // дай очередную точку конечную для перемещения в ящике
     public Vector3 GetEndPoint()
     {
-        // The returned point is a world position fixed at call time. Vector3.zero means no slot is
-        // left.
+        // The returned point is the slot's world position with the box at its place, fixed at call
+        // time. Vector3.zero means no slot is left.
         if (countPiece < size)
         {
-            Vector3 pos = pointsFuel[countPiece] + transform.position;
+            Vector3 pos = pointsFuel[countPiece] + boxPos;
             countPiece++;
             return pos;
         }

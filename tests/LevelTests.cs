@@ -96,21 +96,23 @@ public class LevelTests
         Assert.StartsWith("Кончились попытки.", Game.Text("TxtNotTime"));
     }
 
+    // One fuel kind and a wide scoop: two pieces a click, so a box's last slots are taken while
+    // pieces still fly.
     [Fact]
     public void FullBoxRidesToTheBoilerTipsItsFuelInAndComesBack()
     {
-        Game.Start();
+        Game.Saved(p => p.skils = new PlayerSkils("1#0#2#2#2#"));
         StartLevel();
         Vector3[] homes = All<BoxControl>().Select(b => b.transform.position).ToArray();
         BoxControl box = null;
         for (int i = 0; i < 20 && box == null; i++)
         {
-            Game.Do("click", "run 1");
+            Game.Do("click", "run 0.6");
             box = All<BoxControl>().FirstOrDefault(b => b.IsFull);
         }
         Assert.NotNull(box);
         FuelData[] load = All<FuelData>().Where(f => f.transform.parent == box.transform).ToArray();
-        Assert.NotEmpty(load);
+        Assert.Equal(4, load.Length);
         HingeJoint door = box.transform.GetChild(0).GetComponent<HingeJoint>();
         for (int i = 0; i < 100 && !door.useMotor; i++)
         {
@@ -118,11 +120,19 @@ public class LevelTests
         }
         Assert.True(door.useMotor);
         Assert.Equal(5f, box.transform.position.x, 1);
-        Game.Do("run 3");
+        Game.Do("run 0.6");
+        Assert.Equal(-1, box.FuelID);
+
+        // Pieces scooped while the box rides home land in its slots once it is back.
+        for (int i = 0; i < 3; i++)
+        {
+            Game.Do("click", "run 0.6");
+        }
         Assert.All(load, f => Assert.True(f == null));
-        Game.Do("run 5");
         Assert.Contains(box.transform.position, homes);
-        Assert.Equal((-1, false), (box.FuelID, door.useMotor));
+        Assert.False(door.useMotor);
+        Game.Do("run 2");
+        Assert.DoesNotContain(All<FuelData>(), f => f.transform.parent == null && !f.InKotel);
     }
 
     [Fact]

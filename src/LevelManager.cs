@@ -232,7 +232,7 @@ public class LevelManager : MonoBehaviour
             }
             levelUI.ViewWinPanel(currentGold);
             GameManager.Instance.currentPlayer.totalGold += currentGold;
-            if(GameManager.Instance.currentPlayer.maxLevel < level.Level)
+            if(level != null && GameManager.Instance.currentPlayer.maxLevel < level.Level)
             {
                 GameManager.Instance.currentPlayer.maxLevel = level.Level;
             }

@@ -53,6 +53,9 @@ public class UpSkils : MonoBehaviour
     // Список ссылок на кнопки назначений
     private List<HintButton> hintBtns = new List<HintButton>();
 
+    // Коды купленных апгрейдов
+    private List<int> boughtIds = new List<int>();
+
     // общее количество монет
     private int gold = 0;
 
@@ -67,6 +70,11 @@ public class UpSkils : MonoBehaviour
             {
                 hintBtn.SetUpSkils(this);
                 hintBtns.Add(hintBtn);
+                // купленные раньше апгрейды - первые в своей строке
+                if (hintBtn.ID % 10 < GetBoughtCount(hintBtn.ID / 10))
+                {
+                    UpdateButton(hintBtn.ID);
+                }
             }
         }        
     }
@@ -82,6 +90,26 @@ public class UpSkils : MonoBehaviour
         countSize = GameManager.Instance.currentPlayer.skils.countSize;
     }
     
+    // Количество купленных апгрейдов строки
+    private int GetBoughtCount(int row)
+    {
+        switch (row)
+        {
+            case 1:
+                return countFuel - 3;
+            case 2:
+                return countDopClick;
+            case 3:
+                return countLenta - 2;
+            case 4:
+                return countBox - 2;
+            case 5:
+                return countSize - 1;
+            default:
+                return 0;
+        }
+    }
+
     private void Update()
     {
         
@@ -91,6 +119,12 @@ public class UpSkils : MonoBehaviour
     public void OnUpBtnClick(int tp_lv)
     {
         int price = 0;
+
+        // купленный апгрейд второй раз не продается
+        if (boughtIds.Contains(tp_lv))
+        {
+            return;
+        }
 
         // Узнать строку и столбец кнопки
         int row = tp_lv / 10;    // строка
@@ -169,11 +203,13 @@ public class UpSkils : MonoBehaviour
             default:
                 break;
         }
+        txtGold.text = string.Format("Монеты : {0}", gold);
     }
 
     // закрашивание кнопки выбора
     private void UpdateButton(int id)
     {
+        boughtIds.Add(id);
         // Only the first button with a matching ID is coloured. Buttons without a HintButton are
         // never coloured.
         for (int i = 0; i < hintBtns.Count; i++)

@@ -80,14 +80,19 @@ public class MenuTests
         Game.Do("leave BtnUp10");
         Assert.Null(GameObject.Find("HintPanel"));
 
-        Game.Do("press BtnUp40", "press BtnUp31");
+        Game.Do("press BtnUp40", "press BtnUp10", "press BtnUp10", "press BtnUp31");
+        Assert.Equal("Монеты : 50", Game.Text("TxtGold"));
         Assert.Equal(new Color(0.7f, 1f, 0.7f), Game.Find<Image>("BtnUp40").color);
         Assert.Equal(Color.white, Game.Find<Image>("BtnUp31").color);
         Game.Do("press BtnEndEdit");
         Assert.Null(GameObject.Find("UpPanel"));
 
         Game.Start(folder);
-        Assert.Equal((100, 3, 2), (Game.Player.totalGold, Game.Player.skils.countBox, Game.Player.skils.countLenta));
+        Assert.Equal((50, 3, 4, 2), (Game.Player.totalGold, Game.Player.skils.countBox, Game.Player.skils.countFuel, Game.Player.skils.countLenta));
+        Game.Do("press BtnUpgrades", "press BtnUp10");
+        Assert.Equal(new Color(0.7f, 1f, 0.7f), Game.Find<Image>("BtnUp10").color);
+        Assert.Equal(Color.white, Game.Find<Image>("BtnUp11").color);
+        Assert.Equal("Монеты : 50", Game.Text("TxtGold"));
         Game.Do("press BtnLevel1", "run 1");
         Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<BoxControl>().Length);
     }

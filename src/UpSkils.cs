@@ -90,21 +90,22 @@ public class UpSkils : MonoBehaviour
         countSize = GameManager.Instance.currentPlayer.skils.countSize;
     }
     
-    // Количество купленных апгрейдов строки
+    // Количество купленных апгрейдов строки: сверх уровней нового игрока
     private int GetBoughtCount(int row)
     {
+        PlayerSkils start = new PlayerSkils();
         switch (row)
         {
             case 1:
-                return countFuel - 3;
+                return countFuel - start.countFuel;
             case 2:
-                return countDopClick;
+                return countDopClick - start.countDopClick;
             case 3:
-                return countLenta - 2;
+                return countLenta - start.countLenta;
             case 4:
-                return countBox - 2;
+                return countBox - start.countBox;
             case 5:
-                return countSize - 1;
+                return countSize - start.countSize;
             default:
                 return 0;
         }

@@ -60,13 +60,11 @@ public class LevelManager : MonoBehaviour
     {
         int typeBox = 0;   // тип контейнера 
         Vector3 position;
-        int i = 0;
         // Only 2, 3 or 4 creates boxes. Any other count leaves the level without boxes.
         switch (currentBoxCount) // 2 3 4
         {
             case 2:
-                i = 0;
-                for (; i < currentBoxCount; i++)
+                for (int i = 0; i < currentBoxCount; i++)
                 {
                     if(i == 1 && currentBoxMax > 1)
                     {
@@ -91,8 +89,7 @@ public class LevelManager : MonoBehaviour
                 }
                 break;
             case 3:
-                i = 0;
-                for (; i < currentBoxCount; i++)
+                for (int i = 0; i < currentBoxCount; i++)
                 {
                     if (i == 1 && currentBoxMax > 1)
                     {
@@ -125,8 +122,7 @@ public class LevelManager : MonoBehaviour
                 }
                 break;
             case 4:
-                i = 0;
-                for (; i < currentBoxCount; i++)
+                for (int i = 0; i < currentBoxCount; i++)
                 {
                     // Four type 0 boxes at x -6, -3.5, -1 and 1.5.
                     position = new Vector3(-6 + i * 2.5f, 2, -1.55f);
@@ -178,7 +174,7 @@ public class LevelManager : MonoBehaviour
             if (!boxControls[i].IsFull && boxControls[i].FuelID == fuel.ID)
             {
                 point = boxControls[i].GetEndPoint();
-                return point == Vector3.zero ? false : true;
+                return point != Vector3.zero;
             }
         }
         //  определяем наличие пустых ящиков для загрузки в котел
@@ -190,7 +186,7 @@ public class LevelManager : MonoBehaviour
                 // Vector3.zero from GetEndPoint means no free slot.
                 boxControls[i].SetFuelID(fuel.ID);
                 point = boxControls[i].GetEndPoint();
-                return point == Vector3.zero ? false : true;
+                return point != Vector3.zero;
             }
         }
         return false;
@@ -199,13 +195,12 @@ public class LevelManager : MonoBehaviour
     public GameObject[] GetPiecesFuels()
     {
         List<GameObject> list = new List<GameObject>();
-        int num;
         // Six pieces match the six places LentaControl lays out on a belt.
         for (int i = 0; i < 6; i++)
         {
             // The index runs from 0 to currentMaxPieces - 1, so currentMaxPieces must not exceed
             // fuelPieces.Length.
-            num = Random.Range(0, currentMaxPieces);            
+            int num = Random.Range(0, currentMaxPieces);            
             GameObject _go = Instantiate(fuelPieces[num]);
             AddMoveObject(_go.GetComponent<FuelData>());
             list.Add(_go);

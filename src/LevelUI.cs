@@ -136,7 +136,7 @@ public class LevelUI : MonoBehaviour
     {
         // Uses the last limit received with ID 5, which starts at 1. With a limit of 1000, a value
         // of 250 fills 0.75.
-        imgClick.fillAmount = ((float)maxClickDelay - (float)millisec) / (float)maxClickDelay;
+        imgClick.fillAmount = (float)(maxClickDelay - millisec) / maxClickDelay;
     }
 
     // показ только номер = 1 и 2

@@ -93,8 +93,8 @@ public class MainUI : MonoBehaviour
         _togleEffects.isOn = GameManager.Instance.currentPlayer.isSoundEffects;
 
         // установить значения слайдеров
-        _sliderFone.value = (float)GameManager.Instance.currentPlayer.volumeFone / 100.0f;
-        _sliderEffects.value = (float)GameManager.Instance.currentPlayer.volumeEffects / 100.0f;
+        _sliderFone.value = GameManager.Instance.currentPlayer.volumeFone / 100.0f;
+        _sliderEffects.value = GameManager.Instance.currentPlayer.volumeEffects / 100.0f;
 
         // установить доступность слайдеров
         _sliderFone.interactable = _togleFone.isOn;

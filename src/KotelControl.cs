@@ -52,16 +52,14 @@ public class KotelControl : MonoBehaviour
         float addTemp = 0;
         for (int i = 0; i < tails.Count; i++)
         {
-            int secIgn = tails[i].IgnitionTimer;
-            int secFire = tails[i].BurnTimer;
             // A piece whose ignition reaches zero starts burning on the next tick.
-            if (secIgn > 0)
+            if (tails[i].IgnitionTimer > 0)
             {
                 tails[i].IgnitionTimer -= 1;
             }
             else
             {
-                if (secFire>0)
+                if (tails[i].BurnTimer>0)
                 {
                     tails[i].BurnTimer -= 1;
                     addTemp += tails[i].GradusMult * koef;

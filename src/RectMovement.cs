@@ -116,16 +116,13 @@ public class RectMovement : MonoBehaviour
             CheckFuelTails();
             if (fuels.Count > 0)
             {
-                Vector3 vec;
                 List<StatCounter> stat = new List<StatCounter>();
-                bool first;
-                int countQu;
                 int addCoins = 0;
                 foreach (FuelData fl in fuels)
                 {
                     // Only pieces the level manager accepts are moved, and vec receives their
                     // target point.
-                    if (levelManager.CheckFuelBox(fl, out vec))
+                    if (levelManager.CheckFuelBox(fl, out Vector3 vec))
                     {
                         // The belt is found through the parent, so it must be looked up before the
                         // piece is unparented.
@@ -137,7 +134,7 @@ public class RectMovement : MonoBehaviour
                         fl.transform.parent = null;
                         fl.SetPath(new Vector3[] { vec });
                         // Tally this click's accepted pieces per fuel ID.
-                        first = true;
+                        bool first = true;
                         foreach (StatCounter stcr in stat)
                         {
                             if (stcr.id == fl.ID)
@@ -155,10 +152,9 @@ public class RectMovement : MonoBehaviour
                 }
                 foreach (StatCounter stcr in stat)
                 {
-                    countQu = stcr.count;
-                    if ((countQu >= 0) && (countQu < ManyForTail.Length))
+                    if ((stcr.count >= 0) && (stcr.count < ManyForTail.Length))
                     {
-                        addCoins += ManyForTail[countQu];
+                        addCoins += ManyForTail[stcr.count];
                     }
                 }
                 // countCoins accumulates over the whole level, and the running total (not this

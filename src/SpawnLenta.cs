@@ -27,9 +27,8 @@ public class SpawnLenta : MonoBehaviour
     }
 
     // получить позицию появления ленты
-    private void ReceivePosSpawn(Vector3 vector)
+    private void ReceivePosSpawn(Vector3 newPos)
     {
-        Vector3 newPos = vector;
         // The new belt appears 6 units left of the signalled position.
         newPos.x -= 6f; // за границей стола
         GameObject newLenta = Instantiate(lentaPrefab, newPos, Quaternion.identity);
@@ -71,9 +70,8 @@ public class SpawnLenta : MonoBehaviour
     }
 
     // несвязанный спаун лент
-    private void FreeLentaSpawn(Vector3 vector)
+    private void FreeLentaSpawn(Vector3 newPos)
     {
-        Vector3 newPos = vector;
         newPos.x -= 6f;
         GameObject newLenta = Instantiate(lentaPrefab, newPos, Quaternion.identity);
         LentaControl lent = newLenta.GetComponent<LentaControl>();
@@ -89,8 +87,7 @@ public class SpawnLenta : MonoBehaviour
     private float GetDopSpeed(float zn)
     {
         // The cast truncates toward zero, so z = −0.5 adds nothing and z = 1.9 adds 0.2.
-        int n = (int)zn;
-        return (n * 0.2f);
+        return (int)zn * 0.2f;
     }
 
     // Метод жизненных циклов вызывается приблизительно 60 раз в секунду
